@@ -66,10 +66,10 @@ namespace CzytaczFaktur
 			case Efirma.Nieokreslony:
 				return true;
 			case Efirma.Comarch_Optima:
-				xmlSchemaSet.Add("", XmlReader.Create(new StringReader(Schematy.xsdComarch_Optima)));
+				xmlSchemaSet.Add(null, XmlReader.Create(new StringReader(Schematy.xsdComarch_Optima)));
 				break;
 			case Efirma.ABC_Data:
-				xmlSchemaSet.Add("", XmlReader.Create(new StringReader(Schematy.xsdABC_Data)));
+				xmlSchemaSet.Add(null, XmlReader.Create(new StringReader(Schematy.xsdABC_Data)));
 				break;
 			case Efirma.XLS:
 			{

@@ -1,0 +1,10 @@
+namespace PreObjects
+{
+    public enum Rodzaj
+    {
+        Product,
+        Komplet,
+        Usluga,
+        Oplata
+    }
+}
