@@ -432,9 +432,9 @@ namespace CzytaczFaktur
 					string cena = koszty.ElementAt(j).CenaTw.Value;
 					PreTowar preTowar = new PreTowar(Rodzaj.Product);
 					preTowar.Symbol = symbol;
-					// This format gives only EAN and description here, and the EAN is used as both
-					// symbol and name.
-					preTowar.Nazwa = symbol;
+					// This format gives only EAN and description here: the EAN is the symbol and the
+					// description the name.
+					preTowar.Nazwa = koszty.ElementAt(j).nazwa.Value;
 					preTowar.DodajCeneTowaru(cena);
 					preTowary.Add(preTowar);
 				}
