@@ -326,5 +326,17 @@ namespace Testy
             Assert.Equal(new[] { new string('N', 49), nazwa, "12345678901234567890", "12345678901234567890", "", "" },
                 new[] { sgt.Nazwa, sgt.NazwaPelna, sgt.NIP, sgt.Symbol, sgt.Ulica, sgt.KodPocztowy });
         }
+
+        [Fact]
+        public void XlsNumerySeryjne()
+        {
+            CzytaczFakturCore czytacz = Czytacz(Efirma.XLS);
+            Assert.True(czytacz.SprawdzPoprawnoscPliku(Plik("numery.xls")));
+            Assert.False(czytacz.SprawdzPoprawnoscPliku(Plik("inne.xls")));
+            DodatkoweInfoDokumentu info = czytacz.PobierzDodatkoweInfoDokumencie(Plik("numery.xls"));
+            Assert.Equal("FX/9/2024", info.NumerFaktury);
+            Assert.Equal(new[] { "P-100|PN-100|SN 001 002|Drukarka", "P-200|PN-200|SN777|Skaner" },
+                info.TowaryZNumerami.Select(t => t.ProductId + "|" + t.PartNumber + "|" + t.NumerSeryjny + "|" + t.NazwaTowaru));
+        }
     }
 }
