@@ -108,6 +108,17 @@ namespace Testy
             Assert.Equal(new[] { 60.00m, 1000.00m }, pozycje.Select(p => p.WartoscCalejPozycjiNettoZRabatem));
         }
 
+        [Theory]
+        [InlineData("B", "8")]
+        [InlineData("C", "0")]
+        [InlineData("23,00", "23")]
+        public void NieokreslonyStawkaVatZLiteryLubLiczby(string kod, string stawka)
+        {
+            string plik = Tymczasowy("<I><ART_SALE><dTaPiecePrice>1</dTaPiecePrice><ARTICLE><szItemID>1</szItemID><szDescription>x</szDescription><szVatPrintCode>"
+                + kod + "</szVatPrintCode><szPackagePrintCode>szt</szPackagePrintCode></ARTICLE></ART_SALE></I>", ".xml");
+            Assert.Equal(stawka, Czytacz(Efirma.Nieokreslony).PobierzPreTowary(plik).Single().Vat);
+        }
+
         [Fact]
         public void AbcDataZDodawaniemBudujeKomplet()
         {
