@@ -116,6 +116,8 @@ namespace System.Data.OleDb
         {
             int poczatek = zapytanie.IndexOf('[') + 1;
             List<object[]> wiersze = polaczenie.Arkusze[zapytanie.Substring(poczatek, zapytanie.LastIndexOf(']') - poczatek)];
+            bool naglowek = polaczenie.Naglowek;
+            bool jakoTekst = polaczenie.JakoTekst;
             DataTable dataTable = dataSet.Tables.Add(srcTable);
             int szerokosc = 0;
             foreach (object[] wiersz in wiersze)
@@ -124,16 +126,16 @@ namespace System.Data.OleDb
             }
             for (int i = 0; i < szerokosc; i++)
             {
-                object nazwa = polaczenie.Naglowek && wiersze.Count > 0 && i < wiersze[0].Length ? wiersze[0][i] : null;
-                dataTable.Columns.Add(nazwa == null ? "F" + (i + 1) : nazwa.ToString(), polaczenie.JakoTekst ? typeof(string) : typeof(object));
+                object nazwa = naglowek && wiersze.Count > 0 && i < wiersze[0].Length ? wiersze[0][i] : null;
+                dataTable.Columns.Add(nazwa == null ? "F" + (i + 1) : nazwa.ToString(), jakoTekst ? typeof(string) : typeof(object));
             }
-            for (int w = polaczenie.Naglowek ? 1 : 0; w < wiersze.Count; w++)
+            for (int w = naglowek ? 1 : 0; w < wiersze.Count; w++)
             {
                 DataRow dataRow = dataTable.NewRow();
                 for (int i = 0; i < wiersze[w].Length; i++)
                 {
                     object komorka = wiersze[w][i];
-                    dataRow[i] = komorka == null ? DBNull.Value : polaczenie.JakoTekst ? komorka.ToString() : komorka;
+                    dataRow[i] = komorka == null ? DBNull.Value : jakoTekst ? komorka.ToString() : komorka;
                 }
                 dataTable.Rows.Add(dataRow);
             }

@@ -19,14 +19,14 @@ namespace PreObjects
         /// </summary>
         public void PrzygotujDoZapisuDlaNEXO()
         {
-            Symbol = Przytnij(Symbol, int.MaxValue);
-            NIP = Przytnij(NIP, int.MaxValue);
-            Nazwa = Przytnij(Nazwa, int.MaxValue);
-            NazwaPelna = Przytnij(NazwaPelna, int.MaxValue);
-            Ulica = Przytnij(Ulica, int.MaxValue);
-            Miejscowosc = Przytnij(Miejscowosc, int.MaxValue);
-            KodPocztowy = Przytnij(KodPocztowy, int.MaxValue);
-            Kraj = Przytnij(Kraj, int.MaxValue);
+            Symbol = Uzupelnij(Symbol);
+            NIP = Uzupelnij(NIP);
+            Nazwa = Uzupelnij(Nazwa);
+            NazwaPelna = Uzupelnij(NazwaPelna);
+            Ulica = Uzupelnij(Ulica);
+            Miejscowosc = Uzupelnij(Miejscowosc);
+            KodPocztowy = Uzupelnij(KodPocztowy);
+            Kraj = Uzupelnij(Kraj);
             if (NazwaPelna == "")
             {
                 NazwaPelna = Nazwa;
@@ -48,9 +48,13 @@ namespace PreObjects
             NIP = Przytnij(NIP, 20);
         }
 
+        private static string Uzupelnij(string tekst)
+        {
+            return (tekst ?? "").Trim();
+        }
+
         private static string Przytnij(string tekst, int dlugosc)
         {
-            tekst = (tekst ?? "").Trim();
             return tekst.Length > dlugosc ? tekst.Substring(0, dlugosc).Trim() : tekst;
         }
     }
