@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using CzytaczFaktur;
 using PreObjects;
 using Xunit;
@@ -207,6 +208,11 @@ namespace Testy
             Assert.Equal(new[] { 2m, 1m }, pozycje.Select(p => p.Ilosc));
             Assert.Equal(new[] { 150.00m, 420.50m }, pozycje.Select(p => p.CenaNettoPoRabacie));
             Assert.Equal(new[] { 300.00m, 420.50m }, pozycje.Select(p => p.WartoscCalejPozycjiNettoZRabatem));
+            using (StreamReader czytnik = new StreamReader(plik))
+            {
+                var faktura = (CzytaczFaktur.WaproSchemat.DocumentInvoice)new XmlSerializer(typeof(CzytaczFaktur.WaproSchemat.DocumentInvoice)).Deserialize(czytnik);
+                Assert.Equal(new[] { "23", "8" }, faktura.InvoiceSummary.TaxSummaryLines.TaxSummaryLine.Select(s => s.TaxRate));
+            }
         }
 
         [Fact]
@@ -232,6 +238,24 @@ namespace Testy
             Assert.Equal(new[] { 1m, 2m }, pozycje.Select(p => p.Ilosc));
             Assert.Equal(new[] { 2500.00m, 199.00m }, pozycje.Select(p => p.WartoscCalejPozycjiNettoZRabatem));
             Assert.Equal(new[] { 23m, 8m }, pozycje.Select(p => p.StawkaVat));
+            using (StreamReader czytnik = new StreamReader(plik))
+            {
+                var faktura = (CzytaczFaktur.AlsoSchemat.Xml2CSharp.Invoice)new XmlSerializer(typeof(CzytaczFaktur.AlsoSchemat.Xml2CSharp.Invoice)).Deserialize(czytnik);
+                Assert.Equal(new[] { 23m, 8m }, faktura.Summary.VatInformation.VatDetails.Select(v => v.VatRate));
+            }
+        }
+
+        [Fact]
+        public void PlikJestZamykanyTakzeGdyOdczytKonczySieWczesniejLubBledem()
+        {
+            string plik = Plik("nieokreslony.xml");
+            Assert.True(Czytacz(Efirma.Nieokreslony).SprawdzPoprawnoscPliku(plik));
+            new FileStream(plik, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            Assert.Null(Czytacz(Efirma.Also).PobierzDodatkoweInfoDokumencie(plik));
+            new FileStream(plik, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            string zlyPlik = Tymczasowy(File.ReadAllText(Plik("also.xml")).Replace("<Qty>1</Qty>", "<Qty>1 szt.</Qty>"), ".xml");
+            Assert.Throws<InvalidOperationException>(() => Czytacz(Efirma.Also).PobierzPrePozycje(zlyPlik));
+            new FileStream(zlyPlik, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]

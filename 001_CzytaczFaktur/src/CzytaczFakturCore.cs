@@ -55,9 +55,12 @@ namespace CzytaczFaktur
 			DataTable dataTable = null;
 			// Only the last three characters of the path are compared, case-insensitively. A path
 			// ending in "XML" is parsed here whatever the format.
-			if (sciezkaPliku.Substring(sciezkaPliku.Length - 3).ToLower() == "xml")
+			using (fileStream)
 			{
-				xDocument = XDocument.Load(fileStream);
+				if (sciezkaPliku.Substring(sciezkaPliku.Length - 3).ToLower() == "xml")
+				{
+					xDocument = XDocument.Load(fileStream);
+				}
 			}
 			// Every case that returns here skips the schema validation below. Only Comarch_Optima
 			// and ABC_Data reach it.
@@ -162,8 +165,10 @@ namespace CzytaczFaktur
 			// format is loaded into xDocument, and the switch below depends on it being non-null.
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS && UstawieniaImportu.FirmaXML != Efirma.Csv && UstawieniaImportu.FirmaXML != Efirma.PromoNotes && UstawieniaImportu.FirmaXML != Efirma.DK210)
 			{
-				fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read);
-				xDocument = XDocument.Load(fileStream);
+				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				{
+					xDocument = XDocument.Load(fileStream);
+				}
 			}
 			switch (firma)
 			{
@@ -676,8 +681,10 @@ namespace CzytaczFaktur
 			// as XML before being deserialized.
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS && UstawieniaImportu.FirmaXML != Efirma.Csv && UstawieniaImportu.FirmaXML != Efirma.PromoNotes)
 			{
-				fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read);
-				xDocument = XDocument.Load(fileStream);
+				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				{
+					xDocument = XDocument.Load(fileStream);
+				}
 			}
 			switch (firma)
 			{
@@ -1075,8 +1082,10 @@ namespace CzytaczFaktur
 			DataTable dataTable = null;
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS && UstawieniaImportu.FirmaXML != Efirma.Csv && UstawieniaImportu.FirmaXML != Efirma.PromoNotes)
 			{
-				fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read);
-				xDocument = XDocument.Load(fileStream);
+				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				{
+					xDocument = XDocument.Load(fileStream);
+				}
 			}
 			switch (firma)
 			{
@@ -1555,10 +1564,12 @@ namespace CzytaczFaktur
 			DataTable dataTable = null;
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS)
 			{
-				fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read);
 				// The parsed document is not kept. The load only makes a file that is not
 				// well-formed XML fail here.
-				XDocument.Load(fileStream);
+				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				{
+					XDocument.Load(fileStream);
+				}
 			}
 			switch (UstawieniaImportu.FirmaXML)
 			{

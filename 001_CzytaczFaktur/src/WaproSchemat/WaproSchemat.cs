@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 namespace CzytaczFaktur.WaproSchemat
 {
@@ -125,9 +126,10 @@ namespace CzytaczFaktur.WaproSchemat
     public class TaxSummaryLines
     {
         /// <summary>
-        /// This holds a single summary line, so only one tax rate's summary is kept.
+        /// One summary line for each tax rate.
         /// </summary>
-        public TaxSummaryLine TaxSummaryLine { get; set; }
+        [XmlElement]
+        public List<TaxSummaryLine> TaxSummaryLine { get; set; }
     }
 
     public class InvoiceSummary

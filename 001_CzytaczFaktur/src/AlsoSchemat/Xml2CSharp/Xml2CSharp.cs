@@ -231,11 +231,10 @@ namespace CzytaczFaktur.AlsoSchemat.Xml2CSharp
         [XmlElement(ElementName = "ExchangeRate", Namespace = "http://gateway.systemb2b.com/schemas/Invoice")]
         public decimal ExchangeRate { get; set; }
         /// <summary>
-        /// This is a single object, not a list, so only one VatDetails block is held even when an
-        /// invoice carries several VAT rates.
+        /// One VatDetails block for each VAT rate on the invoice.
         /// </summary>
         [XmlElement(ElementName = "VatDetails", Namespace = "http://gateway.systemb2b.com/schemas/Invoice")]
-        public VatDetails VatDetails { get; set; }
+        public List<VatDetails> VatDetails { get; set; }
     }
 
     [XmlRoot(ElementName = "Summary", Namespace = "http://gateway.systemb2b.com/schemas/Invoice")]
