@@ -14,6 +14,8 @@ namespace Subiekt_excel_import
     private DataGridViewTextBoxColumn Opis;
 
     private int rowIndex = 1;
+    private System.Drawing.Font czcionkaPogrubiona;
+    private System.Drawing.Font czcionkaZwykla;
 
     public RaportForm()
     {
@@ -33,7 +35,7 @@ namespace Subiekt_excel_import
         dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.BackColor = System.Drawing.Color.DarkOrange;
       }
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.ForeColor = System.Drawing.Color.White;
-      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold);
+      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = czcionkaPogrubiona ?? (czcionkaPogrubiona = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold));
       dataGridView1.Refresh();
       rowIndex++;
     }
@@ -51,7 +53,7 @@ namespace Subiekt_excel_import
         dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.BackColor = System.Drawing.Color.DarkRed;
       }
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.ForeColor = System.Drawing.Color.White;
-      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold);
+      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = czcionkaPogrubiona ?? (czcionkaPogrubiona = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold));
       dataGridView1.Refresh();
       rowIndex++;
     }
@@ -76,7 +78,7 @@ namespace Subiekt_excel_import
       }
 
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.ForeColor = System.Drawing.Color.White;
-      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold);
+      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = czcionkaPogrubiona ?? (czcionkaPogrubiona = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold));
       dataGridView1.Refresh();
       rowIndex++;
     }
@@ -100,7 +102,7 @@ namespace Subiekt_excel_import
         dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.BackColor = System.Drawing.Color.DarkOrange;
       }
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.ForeColor = System.Drawing.Color.White;
-      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold);
+      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = czcionkaPogrubiona ?? (czcionkaPogrubiona = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold));
       dataGridView1.Refresh();
       rowIndex++;
     }
@@ -110,7 +112,7 @@ namespace Subiekt_excel_import
       dataGridView1.Rows.Add(rowIndex.ToString(), nazwaTwKh, "Błąd",trescBledu);
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.BackColor = System.Drawing.Color.DarkRed;
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.ForeColor = System.Drawing.Color.White;
-      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold);
+      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = czcionkaPogrubiona ?? (czcionkaPogrubiona = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Bold));
       dataGridView1.Refresh();
       rowIndex++;
     }
@@ -121,7 +123,7 @@ namespace Subiekt_excel_import
 
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.BackColor = System.Drawing.Color.White;
       dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.ForeColor = System.Drawing.Color.Black;
-      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Regular);
+      dataGridView1.Rows[rowIndex - 1].DefaultCellStyle.Font = czcionkaZwykla ?? (czcionkaZwykla = new System.Drawing.Font(dataGridView1.Rows[rowIndex - 1].Cells[2].InheritedStyle.Font, System.Drawing.FontStyle.Regular));
       dataGridView1.Refresh();
       rowIndex++;
     }
@@ -137,6 +139,11 @@ namespace Subiekt_excel_import
       if (disposing && (components != null))
       {
         components.Dispose();
+      }
+      if (disposing)
+      {
+        czcionkaPogrubiona?.Dispose();
+        czcionkaZwykla?.Dispose();
       }
       base.Dispose(disposing);
     }
