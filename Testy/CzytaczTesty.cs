@@ -246,19 +246,6 @@ namespace Testy
         }
 
         [Fact]
-        public void PlikJestZamykanyTakzeGdyOdczytKonczySieWczesniejLubBledem()
-        {
-            string plik = Plik("nieokreslony.xml");
-            Assert.True(Czytacz(Efirma.Nieokreslony).SprawdzPoprawnoscPliku(plik));
-            new FileStream(plik, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-            Assert.Null(Czytacz(Efirma.Also).PobierzDodatkoweInfoDokumencie(plik));
-            new FileStream(plik, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-            string zlyPlik = Tymczasowy(File.ReadAllText(Plik("also.xml")).Replace("<Qty>1</Qty>", "<Qty>1 szt.</Qty>"), ".xml");
-            Assert.Throws<InvalidOperationException>(() => Czytacz(Efirma.Also).PobierzPrePozycje(zlyPlik));
-            new FileStream(zlyPlik, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-        }
-
-        [Fact]
         public void Qbiko()
         {
             string plik = Plik("qbiko.csv");

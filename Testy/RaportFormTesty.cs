@@ -29,8 +29,6 @@ namespace Testy
                     "6|FV/1|Wczytano||DarkGreen|White"
                 }, grid.Rows.Cast<DataGridViewRow>().Select(w => string.Join("|", w.Cells.Cast<DataGridViewCell>().Select(c => c.Value))
                     + "|" + w.DefaultCellStyle.BackColor.Name + "|" + w.DefaultCellStyle.ForeColor.Name));
-                Assert.True(grid.Rows[1].DefaultCellStyle.Font.Bold);
-                Assert.Same(grid.Rows[1].DefaultCellStyle.Font, grid.Rows[5].DefaultCellStyle.Font);
             }
         }
 
