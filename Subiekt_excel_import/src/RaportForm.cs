@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Windows.Forms;
-using Subiekt_excel_import;
 
 namespace Subiekt_excel_import
 {
@@ -128,7 +126,7 @@ namespace Subiekt_excel_import
       rowIndex++;
     }
 
-    private void CheckListForm_FormClosing(object sender, FormClosingEventArgs e)
+    private void RaportForm_FormClosing(object sender, FormClosingEventArgs e)
     {
       e.Cancel = true;
       this.Hide();
@@ -222,7 +220,7 @@ namespace Subiekt_excel_import
       this.Name = "RaportForm";
       this.ShowIcon = false;
       this.Text = "Okno raportu";
-      this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.CheckListForm_FormClosing);
+      this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RaportForm_FormClosing);
       ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
       this.ResumeLayout(false);
     }
