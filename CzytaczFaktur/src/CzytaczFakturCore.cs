@@ -114,7 +114,7 @@ namespace CzytaczFaktur
 				WaproSchemat.DocumentInvoice documentInvoice = null;
 				using (StreamReader textReader = new StreamReader(sciezkaPliku))
 				{
-					documentInvoice = (xmlSerializer.Deserialize(textReader) as WaproSchemat.DocumentInvoice);
+					documentInvoice = xmlSerializer.Deserialize(textReader) as WaproSchemat.DocumentInvoice;
 				}
 				if (documentInvoice != null)
 				{
@@ -298,7 +298,7 @@ namespace CzytaczFaktur
 				var linie = from line in xDocument.Descendants(ns + "Line")
 					select new
 					{
-						symboldostawcy = line.Element(ns + "ProductId"),
+						symbolDostawcy = line.Element(ns + "ProductId"),
 						symbol = line.Element(ns + "PartNumber"),
 						nazwa = line.Element(ns + "ProductName"),
 						productType = line.Element(ns + "ProductType"),
@@ -311,7 +311,7 @@ namespace CzytaczFaktur
 					};
 				for (int j = 0; j < linie.Count(); j++)
 				{
-					string symbolDostawcy = linie.ElementAt(j).symboldostawcy.Value;
+					string symbolDostawcy = linie.ElementAt(j).symbolDostawcy.Value;
 					string symbol = linie.ElementAt(j).symbol.Value;
 					string nazwa = linie.ElementAt(j).nazwa.Value;
 					string typProduktu = linie.ElementAt(j).productType.Value;
@@ -597,7 +597,7 @@ namespace CzytaczFaktur
 					{
 						preTowar.KodKreskowy = ean;
 						// When the supplier code is missing or empty, the EAN becomes the symbol.
-						if (preTowar.Symbol == null || (preTowar.Symbol != null && preTowar.Symbol == ""))
+						if (preTowar.Symbol == null || preTowar.Symbol == "")
 						{
 							preTowar.Symbol = ean;
 						}
@@ -890,10 +890,9 @@ namespace CzytaczFaktur
 						prePozycja = preDanePozycji.LastOrDefault();
 						if (prePozycja != null)
 						{
-							// The initial -1 is always overwritten by TryParse. In the merge
-							// branch, a quantity that cannot be parsed is ignored instead of
-							// raising an error.
-							int ilosc = -1;
+							// In the merge branch, a quantity that cannot be parsed is ignored
+							// instead of raising an error.
+							int ilosc;
 							if (int.TryParse(dataTable.Rows[j][6].ToString(), out ilosc))
 							{
 								prePozycja.Ilosc += ilosc;
@@ -903,7 +902,7 @@ namespace CzytaczFaktur
 					else
 					{
 						prePozycja = new PrePozycja();
-						int ilosc = -1;
+						int ilosc;
 						if (int.TryParse(dataTable.Rows[j][6].ToString(), out ilosc))
 						{
 							prePozycja.Ilosc += ilosc;
@@ -928,7 +927,7 @@ namespace CzytaczFaktur
 				for (int j = 0; j < dataTable.Rows.Count; j++)
 				{
 					PrePozycja prePozycja = new PrePozycja();
-					decimal ilosc = decimal.MinusOne;
+					decimal ilosc;
 					if (decimal.TryParse(dataTable.Rows[j][9].ToString().Replace(".", ","), out ilosc))
 					{
 						prePozycja.Ilosc += ilosc;
@@ -1205,14 +1204,14 @@ namespace CzytaczFaktur
 			case Efirma.ABC_Data:
 			{
 				ns = "http://gateway.systemb2b.com/schemas/InvoiceData";
-				var sprzedawcy = from line in xDocument.Descendants(ns + "Seller")
+				var sprzedawcy = from seller in xDocument.Descendants(ns + "Seller")
 					select new
 					{
-						nazwa = line.Element(ns + "Name"),
-						ulica = line.Element(ns + "Address"),
-						kodPocztowy = line.Element(ns + "PostalCode"),
-						miasto = line.Element(ns + "City"),
-						nip = line.Element(ns + "TaxId")
+						nazwa = seller.Element(ns + "Name"),
+						ulica = seller.Element(ns + "Address"),
+						kodPocztowy = seller.Element(ns + "PostalCode"),
+						miasto = seller.Element(ns + "City"),
+						nip = seller.Element(ns + "TaxId")
 					};
 				var daty = from d in xDocument.Descendants(ns + "Header")
 					select new
@@ -1250,7 +1249,7 @@ namespace CzytaczFaktur
 						// A missing or unparsable due date leaves TerminPlatnosci unset instead of
 						// failing. The term is the whole number of days from the issue date to the
 						// due date.
-						DateTime dataPlatnosci = DateTime.Parse(daty.ElementAt(0).terminPlatnosci.Value.ToString());
+						DateTime dataPlatnosci = DateTime.Parse(daty.ElementAt(0).terminPlatnosci.Value);
 						preDokument.TerminPlatnosci = (int)dataPlatnosci.Subtract(preDokument.Data.Value).TotalDays;
 					}
 					catch (Exception)
@@ -1275,30 +1274,30 @@ namespace CzytaczFaktur
 						ulica = buyer.Element("StreetAndNumber"),
 						miasto = buyer.Element("CityName")
 					};
-				var naglowki = from InvoiceNumber in xDocument.Descendants("Invoice-Header")
+				var naglowki = from invoiceHeader in xDocument.Descendants("Invoice-Header")
 					select new
 					{
-						numer = InvoiceNumber.Element("InvoiceNumber"),
-						data = InvoiceNumber.Element("InvoiceDate"),
-						waluta = InvoiceNumber.Element("InvoiceCurrency"),
-						terminPlatnosci = InvoiceNumber.Element("InvoicePaymentTerms")
+						numer = invoiceHeader.Element("InvoiceNumber"),
+						data = invoiceHeader.Element("InvoiceDate"),
+						waluta = invoiceHeader.Element("InvoiceCurrency"),
+						terminPlatnosci = invoiceHeader.Element("InvoicePaymentTerms")
 					};
-				var zamowienia = from Order in xDocument.Descendants("Order")
+				var zamowienia = from order in xDocument.Descendants("Order")
 					select new
 					{
-						numerBuyer = Order.Element("BuyerOrderNumber")
+						numerBuyer = order.Element("BuyerOrderNumber")
 					};
-				var dokumenty = from Document in xDocument.Descendants("Document")
+				var dokumenty = from document in xDocument.Descendants("Document")
 					select new
 					{
-						kraj = Document.Element("DocumentBCountry"),
-						kodPocztowy = Document.Element("DocumentBCode")
+						kraj = document.Element("DocumentBCountry"),
+						kodPocztowy = document.Element("DocumentBCode")
 					};
-				var podsumowaniaVat = from Document in xDocument.Descendants("Tax-Summary-Line")
+				var podsumowaniaVat = from taxSummaryLine in xDocument.Descendants("Tax-Summary-Line")
 					select new
 					{
-						vatSuma = Document.Element("TaxAmount"),
-						nettoSuma = Document.Element("TaxableBasis")
+						vatSuma = taxSummaryLine.Element("TaxAmount"),
+						nettoSuma = taxSummaryLine.Element("TaxableBasis")
 					};
 				if (kupujacy.Count() > 0 && kupujacy.ElementAt(0).nip != null)
 				{
@@ -1431,7 +1430,7 @@ namespace CzytaczFaktur
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(WaproSchemat.DocumentInvoice));
 				using (StreamReader textReader = new StreamReader(sciezkaPliku))
 				{
-					documentInvoice = (xmlSerializer.Deserialize(textReader) as WaproSchemat.DocumentInvoice);
+					documentInvoice = xmlSerializer.Deserialize(textReader) as WaproSchemat.DocumentInvoice;
 					preKontrahent = new PreKontrahent
 					{
 						Symbol = documentInvoice.InvoiceParties.Seller.Company.TaxID,
@@ -1454,7 +1453,7 @@ namespace CzytaczFaktur
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(AlsoSchemat.Xml2CSharp.Invoice));
 				using (StreamReader textReader = new StreamReader(sciezkaPliku))
 				{
-					invoice = (xmlSerializer.Deserialize(textReader) as AlsoSchemat.Xml2CSharp.Invoice);
+					invoice = xmlSerializer.Deserialize(textReader) as AlsoSchemat.Xml2CSharp.Invoice;
 					preKontrahent = new PreKontrahent
 					{
 						Symbol = invoice.Header.Seller.TaxId?.Replace("PL", ""),
