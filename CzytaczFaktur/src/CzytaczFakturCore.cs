@@ -49,13 +49,12 @@ namespace CzytaczFaktur
 		{
 			bool czyBylBlad = false;
 			string tresc;
-			FileStream fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read);
 			XmlSchemaSet xmlSchemaSet = new XmlSchemaSet();
 			XDocument xDocument = null;
 			DataTable dataTable = null;
 			// Only the last three characters of the path are compared, case-insensitively. A path
 			// ending in "XML" is parsed here whatever the format.
-			using (fileStream)
+			using (FileStream fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
 			{
 				if (sciezkaPliku.Substring(sciezkaPliku.Length - 3).ToLower() == "xml")
 				{
@@ -129,20 +128,13 @@ namespace CzytaczFaktur
 			case Efirma.PromoNotes:
 				return true;
 			}
-			try
+			// Each schema error sets the flag and overwrites tresc, so only the last message is
+			// kept. One error is enough to return false.
+			xDocument.Validate(xmlSchemaSet, delegate(object o, ValidationEventArgs e)
 			{
-				// Each schema error sets the flag and overwrites tresc, so only the last message
-				// is kept. One error is enough to return false.
-				xDocument.Validate(xmlSchemaSet, delegate(object o, ValidationEventArgs e)
-				{
-					czyBylBlad = true;
-					tresc = e.Message;
-				});
-			}
-			finally
-			{
-				fileStream.Dispose();
-			}
+				czyBylBlad = true;
+				tresc = e.Message;
+			});
 			if (czyBylBlad)
 			{
 				return false;
@@ -158,14 +150,13 @@ namespace CzytaczFaktur
 		{
 			XNamespace ns;
 			preTowary = new List<PreTowar>();
-			FileStream fileStream = null;
 			XDocument xDocument = null;
 			DataTable dataTable = null;
 			// These formats are read as delimited text or through XmlSerializer. Every other
 			// format is loaded into xDocument, and the switch below depends on it being non-null.
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS && UstawieniaImportu.FirmaXML != Efirma.Csv && UstawieniaImportu.FirmaXML != Efirma.PromoNotes && UstawieniaImportu.FirmaXML != Efirma.DK210)
 			{
-				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				using (FileStream fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
 				{
 					xDocument = XDocument.Load(fileStream);
 				}
@@ -658,10 +649,6 @@ namespace CzytaczFaktur
 			{
 				dataTable.Dispose();
 			}
-			if (fileStream != null)
-			{
-				fileStream.Dispose();
-			}
 			return preTowary;
 		}
 
@@ -674,14 +661,13 @@ namespace CzytaczFaktur
 		{
 			XNamespace ns;
 			preDanePozycji = new List<PrePozycja>();
-			FileStream fileStream = null;
 			XDocument xDocument = null;
 			DataTable dataTable = null;
 			// DK210 is not excluded here as it is in PobierzPreTowary, so its file is also loaded
 			// as XML before being deserialized.
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS && UstawieniaImportu.FirmaXML != Efirma.Csv && UstawieniaImportu.FirmaXML != Efirma.PromoNotes)
 			{
-				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				using (FileStream fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
 				{
 					xDocument = XDocument.Load(fileStream);
 				}
@@ -1061,10 +1047,6 @@ namespace CzytaczFaktur
 			{
 				dataTable.Dispose();
 			}
-			if (fileStream != null)
-			{
-				fileStream.Dispose();
-			}
 			return preDanePozycji;
 		}
 
@@ -1076,12 +1058,11 @@ namespace CzytaczFaktur
 		{
 			XNamespace ns;
 			preDokument = new PreDokument();
-			FileStream fileStream = null;
 			XDocument xDocument = null;
 			DataTable dataTable = null;
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS && UstawieniaImportu.FirmaXML != Efirma.Csv && UstawieniaImportu.FirmaXML != Efirma.PromoNotes)
 			{
-				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				using (FileStream fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
 				{
 					xDocument = XDocument.Load(fileStream);
 				}
@@ -1547,10 +1528,6 @@ namespace CzytaczFaktur
 			{
 				dataTable.Dispose();
 			}
-			if (fileStream != null)
-			{
-				fileStream.Dispose();
-			}
 			return preDokument;
 		}
 
@@ -1559,13 +1536,12 @@ namespace CzytaczFaktur
 		/// </summary>
 		public DodatkoweInfoDokumentu PobierzDodatkoweInfoDokumencie(string sciezkaPliku)
 		{
-			FileStream fileStream = null;
 			DataTable dataTable = null;
 			if (UstawieniaImportu.FirmaXML != Efirma.Qbiko && UstawieniaImportu.FirmaXML != Efirma.XLS)
 			{
 				// The parsed document is not kept. The load only makes a file that is not
 				// well-formed XML fail here.
-				using (fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
+				using (FileStream fileStream = new FileStream(sciezkaPliku, FileMode.Open, FileAccess.Read))
 				{
 					XDocument.Load(fileStream);
 				}
@@ -1601,10 +1577,6 @@ namespace CzytaczFaktur
 				{
 					dataTable.Dispose();
 				}
-				if (fileStream != null)
-				{
-					fileStream.Dispose();
-				}
 				return dodatkoweInfoDokumentu;
 			}
 			case Efirma.Qbiko:
@@ -1628,10 +1600,6 @@ namespace CzytaczFaktur
 				if (dataTable != null)
 				{
 					dataTable.Dispose();
-				}
-				if (fileStream != null)
-				{
-					fileStream.Dispose();
 				}
 				dodatkoweInfoDokumentu.NumerFaktury = dataTable.Rows[1][0].ToString();
 				return dodatkoweInfoDokumentu;
